@@ -100,7 +100,7 @@ namespace SolreTec.TestBots
 	    
 	    public static List<TestDeviceInfo> LoadAllManyTokens()
 	    {
-		    var folder = Path.Combine(TestCfg.Path, "devices");
+		    var folder = System.IO.Path.Combine(TestCfg.Path, "devices");
 		    var ret = new List<TestDeviceInfo>();
 		    // A missing devices folder gives an empty list, so no device ever connects.
 		    if (!Directory.Exists(folder))
@@ -169,7 +169,7 @@ namespace SolreTec.TestBots
 		    }
 		    PlayerPrefs.SetInt("TestEnableCount", enableCount);
 		    
-		    TestCfg.PathResult = Path.Combine(TestCfg.Path, "result", $"test_{enableCount}");
+		    TestCfg.PathResult = System.IO.Path.Combine(TestCfg.Path, "result", $"test_{enableCount}");
 		    if (!Directory.Exists(TestCfg.PathResult))
 		    {
 			    Directory.CreateDirectory(TestCfg.PathResult);

@@ -1,6 +1,5 @@
 using org.ElvoMex.Core;
 using org.ElvoMex.Core.Path;
-using org.ElvoMex.Core.Settings;
 using UnityEngine;
 
 namespace SolreTec.Common.Tools

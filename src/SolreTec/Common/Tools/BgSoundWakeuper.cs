@@ -10,7 +10,7 @@ namespace SolreTec.Common.Tools
 
         public BgSoundWakeuper()
         {
-            AddEnable();
+            AddEnable(EnableThis);
         }
 
         private void EnableThis()

@@ -4,13 +4,6 @@ namespace SolreTec.Common.Internal.Client
     using System.Collections.Generic;
     using System.Linq;
     using System.Net.NetworkInformation;
-    using global::Common.Module.Login.PcModule;
-    using global::Common.TcpModules.Run;
-    using global::Common.TcpModules.Run.FriendChess;
-    using global::Common.Tools.Graphs;
-    using global::Common.Tools.Internal;
-    using global::Common.Tools.Internal.Login;
-    using global::Common.Tools.Internal.WhiteLabel;
     using global::log4net;
     using global::org.ElvoMex.Core;
     using global::org.ElvoMex.Core.Utils;
@@ -19,16 +12,12 @@ namespace SolreTec.Common.Internal.Client
     using global::org.ElvoMex.Tools.Internal;
     using global::ZalmeNo.Internal.Proto.Stellar;
     using global::SolreTec.Common.Internal.LocalServer;
-    using global::Common.Tools.Internal.WhiteLabel.PcModule;
-    using global::Common.Tools.Globals.Internal;
-    using global::org.ElvoMex.Bot;
 
     using global::Google.Protobuf;
 
     using global::UnityEngine;
 
     using global::UniRx;
-    using global::UniRx.Diagnostics;
 
     using PRequestType = global::ZalmeNo.Internal.Proto.Stellar.PRequestType;
 

@@ -1,11 +1,6 @@
 using System;
 using Google.Protobuf;
 using UniRx;
-using UniRx.Diagnostics;
-using Common.TcpModules.Core.Internal;
-using Common.Tools.Interfaces;
-using Common.Tools.TcpModules.Core.Internal;
-using Common.Tools.TcpModules.Core.Internal.Hub;
 using org.ElvoMex.Core;
 using org.ElvoMex.Core.Utils;
 using org.ElvoMex.Internal;
@@ -14,7 +9,6 @@ using org.ElvoMex.Tools.Internal;
 using SolreTec.Common.Internal;
 using ZalmeNo.Internal.Proto.Stellar;
 using UnityEngine;
-using UnityEngine.Networking;
 using SolreTec.Common.Internal.Client;
 
 namespace SolreTec.Common.Internal.Client

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Common.Tools.Globals.Internal;
 using Google.Protobuf;
 using org.ElvoMex.Core.Utils;
 using org.ElvoMex.Internal;

@@ -1,0 +1,7 @@
+namespace SolreTec.TestBots
+{
+    // SHELL: filled by the issue "TestBots".
+    public class FastLogger
+    {
+    }
+}
