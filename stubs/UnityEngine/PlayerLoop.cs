@@ -8,9 +8,14 @@ namespace UnityEngine
         /// <summary>The context of the thread that runs frames: UniRx's main thread.</summary>
         internal static System.Threading.SynchronizationContext MainThreadContext { get; private set; } = new System.Threading.SynchronizationContext();
 
-        /// <summary>Runs the [RuntimeInitializeOnLoadMethod] methods of the loaded assemblies once.</summary>
-        public static void Initialize()
+        /// <summary>
+        /// Starts the player afresh on the calling thread, which becomes the main thread: destroys
+        /// every object, resets the clock, makes sceneName the active scene, installs the main
+        /// thread's SynchronizationContext and runs the [RuntimeInitializeOnLoadMethod] methods.
+        /// </summary>
+        public static void Start(string sceneName = "Main")
         {
+            InternalLibrary.Install();
         }
 
         /// <summary>Runs one frame of deltaTime seconds on the calling thread.</summary>
@@ -20,10 +25,5 @@ namespace UnityEngine
             Time.time += deltaTime;
         }
 
-        /// <summary>Destroys every object and resets the clock, for a fresh run in the same process.</summary>
-        public static void Reset()
-        {
-            Time.time = 0;
-        }
     }
 }

@@ -19,7 +19,9 @@ namespace org.ElvoMex.Core
             layout.ActivateOptions();
             var appender = new ConsoleAppender { Layout = layout };
             appender.ActivateOptions();
-            BasicConfigurator.Configure(LogManager.GetRepository(typeof(Log).Assembly), appender);
+            var repository = LogManager.GetRepository(typeof(Log).Assembly);
+            repository.ResetConfiguration();
+            BasicConfigurator.Configure(repository, appender);
         }
 
         public static void Debug(object message)
