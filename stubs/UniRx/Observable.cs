@@ -1,5 +1,6 @@
 // Stand-in for UniRx (not on NuGet): the Observable operators that project code calls, handed to
-// System.Reactive. ObserveOnMainThread observes on the player loop's SynchronizationContext.
+// System.Reactive. ObserveOnMainThread observes on the player loop's SynchronizationContext, and
+// Timer fires there too, as UniRx's main-thread scheduler does.
 extern alias rx;
 
 using System;
@@ -13,7 +14,8 @@ namespace UniRx
 
         public static IObservable<T> Start<T>(Func<T> function) => Rx.Start(function);
 
-        public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime);
+        public static IObservable<long> Timer(TimeSpan dueTime) =>
+            Rx.Timer(dueTime, new rx::System.Reactive.Concurrency.SynchronizationContextScheduler(UnityEngine.PlayerLoop.MainThreadContext));
 
         public static IObservable<T> Repeat<T>(this IObservable<T> source) => Rx.Repeat(source);
 
