@@ -83,9 +83,10 @@ namespace org.ElvoMex.Core
             _elapsed += deltaTime;
             if (_elapsed < _next)
                 return;
+            // After a long frame the next run is an interval from now, not a burst of catch-ups.
             _next += _interval;
-            if (_next < _elapsed)
-                _next = _elapsed;
+            if (_next <= _elapsed)
+                _next = _elapsed + _interval;
             _action();
         }
     }

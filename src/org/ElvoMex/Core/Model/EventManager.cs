@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace org.ElvoMex.Core.Model
 {
@@ -27,7 +29,7 @@ namespace org.ElvoMex.Core.Model
 
         /// <summary>
         /// Calls every handler of name: a parameterless one ignores args, the others get them as
-        /// their parameters.
+        /// their parameters. What a handler throws reaches the caller as it was thrown.
         /// </summary>
         public void Invoke(string name, params object[] args)
         {
@@ -44,7 +46,19 @@ namespace org.ElvoMex.Core.Model
                 if (handler is Action action)
                     action();
                 else
-                    handler.DynamicInvoke(args);
+                    InvokeWithArgs(handler, args);
+            }
+        }
+
+        private static void InvokeWithArgs(Delegate handler, object[] args)
+        {
+            try
+            {
+                handler.DynamicInvoke(args);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
         }
 

@@ -23,7 +23,8 @@ namespace org.ElvoMex.Core.Utils
 
         public static void RemoveDeviceKey()
         {
-            File.Delete(DeviceKeyPath);
+            if (File.Exists(DeviceKeyPath))
+                File.Delete(DeviceKeyPath);
         }
     }
 }
