@@ -9,6 +9,7 @@ using org.ElvoMex.Tools;
 using SolreTec.Common.Internal.Client;
 using SolreTec.Common.Internal.LocalServer;
 using UnityEngine;
+using UniRx;
 using Xunit;
 using ZalmeNo.Internal.Proto.Stellar;
 
