@@ -382,6 +382,8 @@ namespace SolreTec.Common.Internal.Client
         private void Ping()
         {
             bool active = Connected;
+            Model.Set("PingResponse", active ? _gameTcpClient.TcpStats.PingResponse.LastPing : 0);
+            Model.Set("PingComplete", active ? _gameTcpClient.TcpStats.PingComplete.LastPing : 0);
         }
         
         private void TcpStatsCollect()
