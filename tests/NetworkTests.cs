@@ -8,9 +8,15 @@ using System.Net.Sockets;
 using System.Threading;
 using Google.Protobuf;
 using log4net;
+using System.Reflection;
+using org.ElvoMex.Core;
+using org.ElvoMex.Core.Model;
+using org.ElvoMex.Core.Utils;
 using org.ElvoMex.Internal;
+using org.ElvoMex.Tools;
 using org.ElvoMex.Tools.Internal;
 using SolreTec.Common.Internal.Client;
+using UnityEngine;
 using Xunit;
 using ZalmeNo.Internal.Proto.Stellar;
 
@@ -158,6 +164,45 @@ namespace Tests
             Assert.Equal(2, client.TcpStats.TransportConnected);
             Assert.Equal(1, client.TcpStats.TransportDisconnected);
             client.Dispose();
+        }
+
+        private static FieldInfo Field(string name) => typeof(GameClient).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>A fresh player with a GameClient built as the host does; tokenHex goes to its inspector field.</summary>
+        private static GameClient StartClient(string tokenHex = null)
+        {
+            PlayerLoop.Start("Game");
+            GlobalModelFields.MainGameClient = null;
+            Settings.Model = new SimpleModel();
+            var go = new GameObject("GameClient");
+            go.SetActive(false);
+            var client = go.AddComponent<GameClient>();
+            Field("_tokenHex").SetValue(client, tokenHex);
+            go.SetActive(true);
+            return client;
+        }
+
+        private static string TempFolder() => Path.Combine(Path.GetTempPath(), "NetworkTests-" + Guid.NewGuid());
+
+        [Fact]
+        public void TheTokenComesFromTheHexFieldElseFromTheDeviceKeyRenewedWhenAdaptersChange()
+        {
+            Cfg.PathInfoFolder = TempFolder();
+            var client = StartClient("ABCDEF0123");
+            Assert.Equal("abcdef0123", Field("_tokenHex").GetValue(client));
+            Assert.Equal(ByteString.CopyFrom(0xAB, 0xCD, 0xEF, 0x01, 0x23), client.Token);
+            Assert.False(File.Exists(Path.Combine(Cfg.PathInfoFolder, "device.key")));
+
+            var key = StartClient().Token;
+            Assert.Equal(ByteString.CopyFrom(KeyUtils.GetOrGenerateDeviceKey()), key);
+            Assert.Equal(key.ToKeyString(), Field("_tokenHex").GetValue(GlobalModelFields.MainGameClient));
+            Assert.Equal(key, StartClient().Token);
+
+            // The saved adapter list names another adapter: the device key is made anew.
+            File.WriteAllText(Path.Combine(Cfg.PathInfoFolder, "mac.device_id"), "[{\"Mac\":\"00\"}]");
+            var renewed = StartClient().Token;
+            Assert.NotEqual(key, renewed);
+            Assert.Equal(ByteString.CopyFrom(KeyUtils.GetOrGenerateDeviceKey()), renewed);
         }
     }
 }
