@@ -67,6 +67,10 @@ namespace org.ElvoMex.Internal
             if (_connection.Closed && now >= _nextConnect)
                 Connect();
 
+            // What arrived so far goes first, so a ping sent below waits at least for the next Update.
+            while (_received.TryDequeue(out var received))
+                Dispatch(received);
+
             if (_connection.Connected)
             {
                 Pending[] unsent;
@@ -87,9 +91,6 @@ namespace org.ElvoMex.Internal
                         Enqueue(new Pending(ping, null, GetTrx(ping)));
                 }
             }
-
-            while (_received.TryDequeue(out var received))
-                Dispatch(received);
 
             List<Pending> timedOut;
             lock (_pending)
