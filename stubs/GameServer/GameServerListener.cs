@@ -80,6 +80,13 @@ namespace GameServer
                     var connection = new Connection { Client = client, Stream = client.GetStream(), Web = web, Session = _logic.Connect() };
                     lock (_connections)
                         _connections.Add(connection);
+                    // Accepted while Stop was closing the others: closed too.
+                    if (!_running)
+                    {
+                        Close(connection);
+                        continue;
+                    }
+
                     new Thread(() => Serve(connection)) { IsBackground = true, Name = "GameServer connection" }.Start();
                 }
             }
