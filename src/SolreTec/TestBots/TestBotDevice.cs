@@ -18,6 +18,9 @@ namespace SolreTec.TestBots
     {
         private static readonly ILog ClientLog = LogManager.GetLogger("TestBots");
 
+        private readonly ByteString _token;
+        private readonly int _index;
+        private readonly int _accountId;
         private readonly GameTcpClient _client;
         private readonly FastLogger _logger;
         private bool _connected;
@@ -26,17 +29,14 @@ namespace SolreTec.TestBots
 
         protected TestBotDevice(ByteString token, int index, int accountId, FastLogger logger)
         {
-            Token = token;
-            Index = index;
-            AccountId = accountId;
+            _token = token;
+            _index = index;
+            _accountId = accountId;
             _logger = logger;
             _client = new GameTcpClient(CreatePingRequest);
             _client.OnReceiveResponse = OnPush;
         }
 
-        public ByteString Token { get; }
-        public int Index { get; }
-        public int AccountId { get; }
         public List<TestBotPlayer> Players { get; } = new List<TestBotPlayer>();
         public Statistics DeviceStats { get; } = new Statistics();
         public int ReconnectCount { get; private set; }
@@ -80,7 +80,7 @@ namespace SolreTec.TestBots
         /// <summary>Sends request with this device's token, a new trx and the pilot module; the first of a connection subscribes.</summary>
         public IObservable<PClientResponse> Send(PClientRequest request)
         {
-            request.Token = Token;
+            request.Token = _token;
             request.Trx = InternalUtils.CreateTrx();
             request.Module = PModule.PGamesPilot;
             request.Auth = RequestUtils.GetDefaultAuth();
@@ -118,7 +118,7 @@ namespace SolreTec.TestBots
 
         public void Log(string line)
         {
-            _logger.Log($"#{Index} acc={AccountId} {line}");
+            _logger.Log($"#{_index} acc={_accountId} {line}");
         }
 
         protected void Connect()
@@ -142,7 +142,7 @@ namespace SolreTec.TestBots
             return new PClientRequest
             {
                 Trx = InternalUtils.CreateTrx(),
-                Token = Token,
+                Token = _token,
                 Auth = RequestUtils.GetShortAuth(),
                 Ping = new PPing { Time = (ulong)DateTime.Now.ToFileTime() },
             };

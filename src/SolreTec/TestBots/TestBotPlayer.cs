@@ -28,19 +28,18 @@ namespace SolreTec.TestBots
         private ulong _takeAt;
         private PPilotBet _bet;
         private bool _waiting;
+        // The balance as this player's own actions and events change it.
+        private long _balance;
 
         public TestBotPlayer(TestBotDeviceRocket device, uint place, long balance)
         {
             _device = device;
             Place = place;
-            Balance = balance;
+            _balance = balance;
             Stats.SetState("Idle");
         }
 
         public uint Place { get; }
-
-        /// <summary>The balance as this player's own actions and events change it.</summary>
-        public long Balance { get; private set; }
 
         public Statistics Stats { get; } = new Statistics();
 
@@ -59,7 +58,7 @@ namespace SolreTec.TestBots
                     if (_wantBet && _bet == null && _roundTime >= _betDelay)
                     {
                         _wantBet = false;
-                        var bets = _device.Info?.Bets.Where(b => b <= Balance).ToList();
+                        var bets = _device.Info?.Bets.Where(b => b <= _balance).ToList();
                         if (bets != null && bets.Count > 0)
                             PlaceBet(bets[Random.Range(0, bets.Count)], Random.Range(0f, 1f) < LuckyChance);
                     }
@@ -89,7 +88,7 @@ namespace SolreTec.TestBots
             Request("PlaceBet", new PPilotGameRequest { Bet = bet }, pilot =>
             {
                 _bet = pilot.Bet ?? bet;
-                Balance -= amount;
+                _balance -= amount;
                 Stats.Add("PlaceBetSuccess");
                 Stats.Add("PlaceBetSum", amount);
                 if (lucky)
@@ -103,7 +102,7 @@ namespace SolreTec.TestBots
             var before = Stats.State;
             Request("CancelBet", new PPilotGameRequest { UnBet = new PPilotUnBet { Place = Place, Id = _bet?.Id ?? 0 } }, pilot =>
             {
-                Balance += (long)(_bet?.Bet ?? 0);
+                _balance += (long)(_bet?.Bet ?? 0);
                 _bet = null;
                 Stats.Add("CancelBetSuccess");
                 Stats.SetState("Cancelled");
@@ -116,7 +115,7 @@ namespace SolreTec.TestBots
             Request("TakeBet", new PPilotGameRequest { Take = new PPilotTake { Place = Place, Id = _bet?.Id ?? 0, Kf = _device.Value } }, pilot =>
             {
                 long win = (long)(pilot.Take?.Value ?? 0);
-                Balance += win;
+                _balance += win;
                 _bet = null;
                 Stats.Add("TakeBetSuccess");
                 Stats.Add("TakeBetWin", win);
@@ -131,16 +130,16 @@ namespace SolreTec.TestBots
         /// <summary>A server balance of this place: a difference is counted, and the server's is taken.</summary>
         public void CheckBalance(long server)
         {
-            if (server == Balance)
+            if (server == _balance)
                 return;
             Stats.Add("ErrorBalance");
-            _device.Log($"place {Place} balance {Balance}, server {server}");
-            Balance = server;
+            _device.Log($"place {Place} balance {_balance}, server {server}");
+            _balance = server;
         }
 
         public void AddJackpot(string key, long amount)
         {
-            Balance += amount;
+            _balance += amount;
             Stats.Add(key, amount);
             _device.Log($"place {Place} {key} {amount}");
         }
