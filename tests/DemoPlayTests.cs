@@ -82,6 +82,7 @@ namespace Tests
 
             UnityEngine.Object.Destroy(go);
             Play.Run(0.1f);
+            Cfg.TestMode = false;
             Directory.Delete(Cfg.PathInfoFolder, true);
         }
     }
