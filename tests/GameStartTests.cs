@@ -16,6 +16,7 @@ using org.ElvoMex.Tools.Internal;
 using SolreTec.Common;
 using SolreTec.Common.Internal.Client;
 using SolreTec.RocketGame.InternalRocket;
+using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
