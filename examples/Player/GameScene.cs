@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using SolreTec.Common;
 using SolreTec.Common.Internal.Client;
 using SolreTec.Common.Tools;
@@ -15,7 +14,7 @@ namespace Player
         {
             var client = NewObject("GameClient");
             var gameClient = client.AddComponent<GameClient>();
-            SetField(gameClient, "_enableDebugLogicServer", local);
+            MainClass.SetField(gameClient, "_enableDebugLogicServer", local);
 
             var main = NewObject("RocketGameMain");
             main.AddComponent<RocketGameMain>();
@@ -24,10 +23,10 @@ namespace Player
             logger.AddComponent<ClientGameLogger>();
 
             var bgSound = NewObject("BgSound");
-            SetField(bgSound.AddComponent<BgSound>(), "_bgAudioSource", bgSound.AddComponent<AudioSource>());
+            MainClass.SetField(bgSound.AddComponent<BgSound>(), "_bgAudioSource", bgSound.AddComponent<AudioSource>());
 
             var wakeuper = NewObject("BgSoundWakeuper");
-            SetField(wakeuper.AddComponent<BgSoundWakeuper>(), "_bgAudioSource", wakeuper.AddComponent<AudioSource>());
+            MainClass.SetField(wakeuper.AddComponent<BgSoundWakeuper>(), "_bgAudioSource", wakeuper.AddComponent<AudioSource>());
 
             // Awake runs on activation, after the fields are filled, as on a scene load.
             foreach (var go in new[] { client, main, logger, bgSound, wakeuper })
@@ -41,11 +40,6 @@ namespace Player
             var go = new GameObject(name);
             go.SetActive(false);
             return go;
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

@@ -1,6 +1,7 @@
 // The host's part of the Unity player: builds a scene as the editor would have saved it, then runs
 // frames. `game [--local] [--seconds N]` or `testbots [--seconds N]`.
 using System;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -49,6 +50,12 @@ namespace Player
             }
 
             return 0;
+        }
+
+        /// <summary>Fills a [SerializeField] field, as a scene file does.</summary>
+        internal static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

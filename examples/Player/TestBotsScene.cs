@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using SolreTec.TestBots;
 using TMPro;
 using UnityEngine;
@@ -25,10 +24,10 @@ namespace Player
             var texts = Panels.Select(field =>
             {
                 var text = new GameObject(field.TrimStart('_')).AddComponent<TMP_Text>();
-                SetField(bots, field, text);
+                MainClass.SetField(bots, field, text);
                 return text;
             }).ToArray();
-            SetField(bots, "_disableLogs", true);
+            MainClass.SetField(bots, "_disableLogs", true);
             main.SetActive(true);
 
             float next = PrintInterval;
@@ -41,11 +40,6 @@ namespace Player
                     Console.WriteLine($"----- {text.gameObject.name}\n{text.text}");
                 Console.WriteLine();
             };
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }
