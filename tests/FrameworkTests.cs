@@ -131,6 +131,27 @@ namespace Tests
         }
 
         [Fact]
+        public void BgSoundWithNoSourceRunsNoRetries()
+        {
+            PlayerLoop.Start("Game");
+            var errors = new StringWriter();
+            var console = Console.Error;
+            Console.SetError(errors);
+            try
+            {
+                new GameObject("Music").AddComponent<BgSound>();
+                PlayerLoop.Frame(0.02f);
+                PlayerLoop.Frame(16f);
+            }
+            finally
+            {
+                Console.SetError(console);
+            }
+
+            Assert.DoesNotContain(nameof(NullReferenceException), errors.ToString());
+        }
+
+        [Fact]
         public void BgSoundWakeuperStartsAStoppedUnmutedSourceAfterATenthOfASecond()
         {
             PlayerLoop.Start("Game");

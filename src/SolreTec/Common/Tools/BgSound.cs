@@ -37,14 +37,14 @@ namespace SolreTec.Common.Tools
 		    {
 		        GlobalModel.EventManager.Bind("OnMuteMusicFocusChanged", OnMuteMusicFocusChanged);
 		        OnMuteMusicFocusChanged();
-		    }
 
-            // Re-applies the mute setting and restarts playback after waits of 1, 5 and 10 s, in
-            // case playback did not start earlier.
-            Path = CPath.Create()
-				.Wait(1f).Action(OnMuteMusicFocusChanged)
-				.Wait(5f).Action(OnMuteMusicFocusChanged)
-				.Wait(10f).Action(OnMuteMusicFocusChanged);
+		        // Re-applies the mute setting and restarts playback after waits of 1, 5 and 10 s, in
+		        // case playback did not start earlier.
+		        Path = CPath.Create()
+					.Wait(1f).Action(OnMuteMusicFocusChanged)
+					.Wait(5f).Action(OnMuteMusicFocusChanged)
+					.Wait(10f).Action(OnMuteMusicFocusChanged);
+		    }
 		}
 
 		private void OnMuteMusicFocusChanged()
