@@ -282,7 +282,7 @@ namespace Tests
         public void WebClientSendsTheWebFormatAndMapsTheStatus()
         {
             var server = StartServer();
-            var web = new GameTcpClientWebWl();
+            var web = new GameTcpClientWebGL();
             _cleanup.Add(web.Dispose);
             web.Init(new TcpConfig { Host = "127.0.0.1", Port = server.WebPort }, null);
             Assert.True(Pump(web, web.IsConnected, 5));

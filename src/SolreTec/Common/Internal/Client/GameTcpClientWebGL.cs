@@ -14,11 +14,11 @@ namespace SolreTec.Common.Internal.Client
     /// Browser-build client: converts each request to the web format and each reply back, so
     /// callers see the same types as the native client.
     /// </summary>
-    public class GameTcpClientWebWl : ClientRequester<PClientWebRequest, PClientWebResponse>, IGameTcpClient<PClientRequest, PClientResponse>
+    public class GameTcpClientWebGL : ClientRequester<PClientWebRequest, PClientWebResponse>, IGameTcpClient<PClientRequest, PClientResponse>
     {
         private ByteString _token;
 
-        public GameTcpClientWebWl()
+        public GameTcpClientWebGL()
         {
             OnReceive = UnpackResponse;
             // Stats are tracked with the parameters 100 and 30.
