@@ -45,10 +45,10 @@ namespace SolreTec.Common
             NeedLog = NeedLog
                       || _balances == null
                       || _balances.Count != balances.Count
-                      || _balances.Any(betOld =>
-                          balances.Any(betNew => betOld.Place == betNew.Place && betOld.Value != betNew.Value))
-                      || _balances.Any(betOld => balances.All(betNew => betOld.Place != betNew.Place))
-                      || balances.Any(betNew => _balances.All(betOld => betNew.Place != betOld.Place));
+                      || _balances.Any(balanceOld =>
+                          balances.Any(balanceNew => balanceOld.Place == balanceNew.Place && balanceOld.Value != balanceNew.Value))
+                      || _balances.Any(balanceOld => balances.All(balanceNew => balanceOld.Place != balanceNew.Place))
+                      || balances.Any(balanceNew => _balances.All(balanceOld => balanceNew.Place != balanceOld.Place));
             // The list is copied, so later changes to the model list do not alter the snapshot.
             // The elements themselves are shared.
             _balances = new List<PBalance>(balances);
@@ -66,17 +66,17 @@ namespace SolreTec.Common
 
         public void UpdateJackpots()
         {
-            var Jackpots = Model.GetList<PEventJackpot>("Jackpots", new List<PEventJackpot>());
-            if (Jackpots == null || Jackpots.Count == 0)
+            var jackpots = Model.GetList<PEventJackpot>("Jackpots", new List<PEventJackpot>());
+            if (jackpots == null || jackpots.Count == 0)
                 return;
             NeedLog = NeedLog
                       || _jackpots == null
-                      || _jackpots.Count != Jackpots.Count
-                      || _jackpots.Any(betOld =>
-                          Jackpots.Any(betNew => betOld.JackpotId == betNew.JackpotId && betOld.Accumulate != betNew.Accumulate))
-                      || _jackpots.Any(betOld => Jackpots.All(betNew => betOld.JackpotId != betNew.JackpotId))
-                      || Jackpots.Any(betNew => _jackpots.All(betOld => betNew.JackpotId != betOld.JackpotId));
-            _jackpots = new List<PEventJackpot>(Jackpots);
+                      || _jackpots.Count != jackpots.Count
+                      || _jackpots.Any(jackpotOld =>
+                          jackpots.Any(jackpotNew => jackpotOld.JackpotId == jackpotNew.JackpotId && jackpotOld.Accumulate != jackpotNew.Accumulate))
+                      || _jackpots.Any(jackpotOld => jackpots.All(jackpotNew => jackpotOld.JackpotId != jackpotNew.JackpotId))
+                      || jackpots.Any(jackpotNew => _jackpots.All(jackpotOld => jackpotNew.JackpotId != jackpotOld.JackpotId));
+            _jackpots = new List<PEventJackpot>(jackpots);
         }
 
         public void LogGameData()

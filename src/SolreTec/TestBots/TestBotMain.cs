@@ -440,8 +440,8 @@ namespace SolreTec.TestBots
 		    // Averages divide by the devices that have TCP stats, not by all devices. With none,
 		    // the section is left out, which also avoids dividing by zero.
 		    var lstTcp = _devices.Select(d => d.TcpStats).Where(s => s != null).ToList();
-		    int countStast = lstTcp.Count;
-		    if (countStast == 0)
+		    int countStats = lstTcp.Count;
+		    if (countStats == 0)
 			    return;
 
 		    int transportConnected = lstTcp.Sum(s => s.TransportConnected);
@@ -488,12 +488,12 @@ namespace SolreTec.TestBots
 		    sb.Append("ResponseNoTrxSizeMax: ").Append(responseSizeNoTrxMax.ToString("N0")).AppendLine();
 
 		    // Середні значення по пристроях
-		    sb.Append("AVG Sent 30s: ").Append((sentBytes / countStast).ToString("N0")).AppendLine();
-		    sb.Append("AVG Sent window/s.: ").Append((sentRate / countStast).ToString("N0")).AppendLine();
-		    sb.Append("AVG Sent total: ").Append((sentTotal / countStast).ToString("N0")).AppendLine();
-		    sb.Append("AVG Received 30s: ").Append((recvBytes / countStast).ToString("N0")).AppendLine();
-		    sb.Append("AVG Received window/s.: ").Append((recvRate / countStast).ToString("N0")).AppendLine();
-		    sb.Append("AVG Received total: ").Append((recvTotal / countStast).ToString("N0")).AppendLine();
+		    sb.Append("AVG Sent 30s: ").Append((sentBytes / countStats).ToString("N0")).AppendLine();
+		    sb.Append("AVG Sent window/s.: ").Append((sentRate / countStats).ToString("N0")).AppendLine();
+		    sb.Append("AVG Sent total: ").Append((sentTotal / countStats).ToString("N0")).AppendLine();
+		    sb.Append("AVG Received 30s: ").Append((recvBytes / countStats).ToString("N0")).AppendLine();
+		    sb.Append("AVG Received window/s.: ").Append((recvRate / countStats).ToString("N0")).AppendLine();
+		    sb.Append("AVG Received total: ").Append((recvTotal / countStats).ToString("N0")).AppendLine();
 
 		    // Загальні сумарні значення по всіх пристроях
 		    sb.Append("TOTAL Sent 30s: ").Append(sentBytes.ToString("N0")).AppendLine();

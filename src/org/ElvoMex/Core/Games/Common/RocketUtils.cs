@@ -47,18 +47,18 @@ namespace org.ElvoMex.Core.Games.Common
 
         public static RoundBetInfo CreatePlayerBot(this PPilotBet bet)
         {
-            var prevBotInfo = new RoundBetInfo();
-            prevBotInfo.Name = Translation.Text.Get("app.game.player_num", (int)bet.Place);
-            prevBotInfo.Bet = bet.Bet;
-            prevBotInfo.Win = bet.Win;
+            var botInfo = new RoundBetInfo();
+            botInfo.Name = Translation.Text.Get("app.game.player_num", (int)bet.Place);
+            botInfo.Bet = bet.Bet;
+            botInfo.Win = bet.Win;
             // Time is milliseconds since app start, not the server's UTC time used for other
             // players.
-            prevBotInfo.Time = (long) (Time.time * 1000);
-            prevBotInfo.IsPlayer = true;
-            prevBotInfo.IsCurrentDevice = true;
-            prevBotInfo.Place = (int) bet.Place;
+            botInfo.Time = (long) (Time.time * 1000);
+            botInfo.IsPlayer = true;
+            botInfo.IsCurrentDevice = true;
+            botInfo.Place = (int) bet.Place;
 
-            return prevBotInfo;
+            return botInfo;
         }
 
         public static List<RoundBetInfo> SortBotsByWinState(this List<RoundBetInfo> bots)
