@@ -91,7 +91,7 @@ namespace SolreTec.Common
         /// </summary>
         protected void InsertMetric(PClientRequest request)
         {
-            var report = new PConnectionReport { };
+            var report = new PConnectionReport();
             if (GlobalModelFields.DisconnectMetric)
                 report.Problems.Add(new PConnectionProblem { Name = "Disconnect" });
             if (ConnectionProblemMetric)
@@ -139,7 +139,7 @@ namespace SolreTec.Common
         {
             // When needGoToDisconnect is false, only the log and the counter react to a timeout.
             if (_needGoToDisconnect)
-                org.ElvoMex.Tools.SceneLogger.ChangeScene("Disconnect");
+                SceneLogger.ChangeScene("Disconnect");
         }
 
         protected abstract IObservable<PClientResponse> Request();

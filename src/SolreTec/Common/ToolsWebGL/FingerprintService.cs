@@ -19,7 +19,7 @@ namespace SolreTec.Common.ToolsWebGL
         /// </summary>
         public string visitorId;
         public string requestId;
-        public FingerprintResult.Confidence confidence;
+        public Confidence confidence;
         public bool isBasic;
         public string userAgent;
         public string platform;
@@ -40,7 +40,7 @@ namespace SolreTec.Common.ToolsWebGL
     /// </summary>
     public static class FingerprintService
     {
-        #region JavaScript Intefaces
+        #region JavaScript Interfaces
         
         /// <summary>
         /// These functions come from the page's JavaScript plugin in a WebGL build. Each call site

@@ -19,11 +19,7 @@ namespace SolreTec.Common.Internal.Client
 
     using global::UniRx;
 
-    using PRequestType = global::ZalmeNo.Internal.Proto.Stellar.PRequestType;
-
     using Observable = global::UniRx.Observable;
-
-    using GlobalModelFields = global::GlobalModelFields;
 
     using SceneManager = global::UnityEngine.SceneManagement.SceneManager;
 
@@ -42,7 +38,7 @@ namespace SolreTec.Common.Internal.Client
 
         #region Fields
 
-        [HeaderAttribute("Подставить токен")]
+        [Header("Подставить токен")]
         [SerializeField]
         private string _tokenHex;
 

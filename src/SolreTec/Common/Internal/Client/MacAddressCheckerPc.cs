@@ -110,7 +110,7 @@ namespace SolreTec.Common.Internal.Client
                 .ToList();
         }
 
-        private List<System.Net.NetworkInformation.NetworkInterface> FilterNetworkInterfaces(System.Net.NetworkInformation.NetworkInterface[] adapters)
+        private List<NetworkInterface> FilterNetworkInterfaces(NetworkInterface[] adapters)
         {
             return adapters
                 .Where(a => !_excludeKeys.Any(ex => a.Description.Contains(ex) || a.Name.Contains(ex)))
@@ -120,11 +120,11 @@ namespace SolreTec.Common.Internal.Client
         
         private void PrintAllMacAddresses()
         {
-            System.Net.NetworkInformation.NetworkInterface[] adapters = NetworkInterface.GetAllNetworkInterfaces();
+            NetworkInterface[] adapters = NetworkInterface.GetAllNetworkInterfaces();
             Debug.Log($"*** ALL adapters count = {adapters.Length}");
             adapters.Select(s => new NetworkAdapter(s)).ForEach(Debug.Log);
             
-            List<System.Net.NetworkInformation.NetworkInterface> filteredTypeAdapters = FilterNetworkInterfaces(adapters);
+            List<NetworkInterface> filteredTypeAdapters = FilterNetworkInterfaces(adapters);
             Debug.Log($"*** FILTERED adapters count = {filteredTypeAdapters.Count}");
             filteredTypeAdapters.Select(s => new NetworkAdapter(s)).ForEach(Debug.Log);
         }
@@ -164,7 +164,7 @@ namespace SolreTec.Common.Internal.Client
 
             public override string ToString()
             {
-                return string.Concat($"Id: {Id}, Name: {Name}, Description: {Description}, Type: {Type}, Mac: {Mac}, Status={OperationalStatus.ToString()}");
+                return $"Id: {Id}, Name: {Name}, Description: {Description}, Type: {Type}, Mac: {Mac}, Status={OperationalStatus}";
             }
         }
     }
