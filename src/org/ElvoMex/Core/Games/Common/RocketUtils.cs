@@ -48,7 +48,7 @@ namespace org.ElvoMex.Core.Games.Common
         public static RoundBetInfo CreatePlayerBot(this PPilotBet bet)
         {
             var botInfo = new RoundBetInfo();
-            botInfo.Name = Translation.Text.Get("app.game.player_num", (int)bet.Place);
+            botInfo.Name = Translation.Text.Get("app.game.player_num", bet.Place);
             botInfo.Bet = bet.Bet;
             botInfo.Win = bet.Win;
             // Time is milliseconds since app start, not the server's UTC time used for other
